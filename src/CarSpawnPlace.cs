@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Метка точки появления машины
+public class CarSpawnPlace : MonoBehaviour
+{
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Метка точки появления пешехода
+public class Peshehod_mark : MonoBehaviour
+{
+}
