@@ -373,7 +373,7 @@ public class WaypointPlacer : MonoBehaviour {
             // Points destroyed in earlier passes stay in _waypointList and compare equal to null.
             if (o != null)
             {
-                foreach (CarWayPoint anotherWayPoint in o.GetComponent<CarWayPoint>().list_otm)
+                foreach (CarWayPoint anotherWayPoint in new List<CarWayPoint>(o.GetComponent<CarWayPoint>().list_otm))
                 {
                     if (anotherWayPoint.list_otm.Count == 1 && o.GetComponent<CarWayPoint>().list_otm.Count == 1)
                     {
