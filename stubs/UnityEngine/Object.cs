@@ -50,7 +50,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original) where T : Object
         {
-            Transform t = original is GameObject ? ((GameObject)(Object)original).transform : ((Component)(Object)original).transform;
+            Transform t = Owner(original).transform;
             return Instantiate(original, t.position, t.rotation);
         }
 
@@ -59,7 +59,7 @@ namespace UnityEngine
         // wakes the copy.
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
-            GameObject source = original is GameObject ? (GameObject)(Object)original : ((Component)(Object)original).gameObject;
+            GameObject source = Owner(original);
             Dictionary<Object, Object> map = new Dictionary<Object, Object>();
             GameObject copy = CopyTree(source, null, map);
             foreach (KeyValuePair<Object, Object> pair in map.ToArray())
@@ -75,6 +75,11 @@ namespace UnityEngine
             copy.transform.localRotation = rotation;
             Engine.Wake(copy);
             return (T)map[original];
+        }
+
+        static GameObject Owner(Object o)
+        {
+            return o as GameObject ?? ((Component)o).gameObject;
         }
 
         static GameObject CopyTree(GameObject source, Transform parent, Dictionary<Object, Object> map)
