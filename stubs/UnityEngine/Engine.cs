@@ -41,14 +41,14 @@ namespace UnityEngine
                 if (Runs(b) && b.started) Call(b, "Update");
             foreach (KeyValuePair<MonoBehaviour, IEnumerator> c in coroutines.ToArray())
                 if (!Runs(c.Key) || !c.Value.MoveNext()) coroutines.Remove(c);
-            for (int i = 0; i < pending.Count; i++)
-                if (pending[i].Value <= now)
-                {
-                    Object o = pending[i].Key;
-                    pending.RemoveAt(i);
-                    i = -1;
-                    Object.DestroyImmediate(o);
-                }
+            // A destroy may queue others (OnDestroy), so the list is searched again after each.
+            int due;
+            while ((due = pending.FindIndex(p => p.Value <= now)) >= 0)
+            {
+                Object o = pending[due].Key;
+                pending.RemoveAt(due);
+                Object.DestroyImmediate(o);
+            }
         }
 
         public static void Clear()

@@ -155,8 +155,6 @@ namespace UnityEngine
             if (wake) Engine.Wake(this);
         }
 
-        public bool activeSelf { get { return active; } }
-
         public bool activeInHierarchy
         {
             get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
