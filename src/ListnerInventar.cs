@@ -9,7 +9,7 @@ public class ListnerInventar : MonoBehaviour
     int shotg;
     void Start()
     {
-        // The pistol count is captured once; any later change is treated as a pickup.
+        // The pistol count is noted here and again at each change; a change is treated as a pickup.
         ak = CharParameters.inst.InventarAk47;
         pist = CharParameters.inst.InventarDEgal;
         knife = CharParameters.inst.InventarKnife;
@@ -24,6 +24,9 @@ public class ListnerInventar : MonoBehaviour
     private void FixedUpdate()
     {
         if (pist != CharParameters.inst.InventarDEgal)
+        {
+            pist = CharParameters.inst.InventarDEgal;
             FindObjectOfType<BaseQuest>().Completed(true);
+        }
     }
 }

@@ -383,14 +383,16 @@ public class WaypointPlacer : MonoBehaviour {
                         if (directionToHit.z != 0 && directionToHit.x != 0)
                         {
                             // For a diagonal hop, the ray continues from the target in the same
-                            // direction for the same distance. If it finds a point, o is relinked
-                            // to it and the target is destroyed.
+                            // direction for the same distance. If it finds a point, o and every
+                            // other point linked to the target are relinked to it and the target is
+                            // destroyed.
                             if (Physics.Raycast(anotherWayPoint.gameObject.transform.position, anotherWayPoint.gameObject.transform.position - o.transform.position, out hit, (anotherWayPoint.gameObject.transform.position - o.transform.position).magnitude, 16))
                             {
                                 CarWayPoint hitWayPoint = hit.collider.gameObject.GetComponent<CarWayPoint>();
                                 int index = o.GetComponent<CarWayPoint>().list_otm.IndexOf(anotherWayPoint);
 
                                 o.GetComponent<CarWayPoint>().list_otm[index] = hitWayPoint;
+                                RelinkWayPoints(anotherWayPoint, hitWayPoint);
                                 DestroyImmediate(anotherWayPoint.gameObject);
                             }
                         }
@@ -410,6 +412,7 @@ public class WaypointPlacer : MonoBehaviour {
                                         int index = o.GetComponent<CarWayPoint>().list_otm.IndexOf(anotherWayPoint);
 
                                         o.GetComponent<CarWayPoint>().list_otm[index] = hitWayPoint;
+                                        RelinkWayPoints(anotherWayPoint, hitWayPoint);
                                         DestroyImmediate(anotherWayPoint.gameObject);
                                     }
                                 }
@@ -417,6 +420,23 @@ public class WaypointPlacer : MonoBehaviour {
                         }     
                     }
                 }
+            }
+        }
+    }
+
+    /// <summary>
+    /// Points every link to a reduced waypoint at the one that replaces it, so no link is left on a
+    /// destroyed point.
+    /// </summary>
+    private void RelinkWayPoints(CarWayPoint reduced, CarWayPoint replacement)
+    {
+        foreach (GameObject o in _waypointList)
+        {
+            if (o != null)
+            {
+                int index = o.GetComponent<CarWayPoint>().list_otm.IndexOf(reduced);
+                if (index >= 0)
+                    o.GetComponent<CarWayPoint>().list_otm[index] = replacement;
             }
         }
     }
@@ -466,7 +486,7 @@ public class WaypointPlacer : MonoBehaviour {
             {
                 if (!Physics.Raycast(t.MaxSide.firstPoint + (t.MaxSide.secondPoint - t.MaxSide.firstPoint) * 0.5f + Vector3.up * 1000f, Vector3.down, 999.99f))
                 {
-                    GameObject spawnedCarSpawnPlace = (GameObject)Instantiate(_carSpawnPlacePrefab, t.MaxSide.firstPoint + (t.MaxSide.secondPoint - t.MaxSide.firstPoint) * 0.5f + 0.5f * Vector3.up * _footpassangerSpawnPlacePrefab.transform.lossyScale.y, Quaternion.identity);
+                    GameObject spawnedCarSpawnPlace = (GameObject)Instantiate(_carSpawnPlacePrefab, t.MaxSide.firstPoint + (t.MaxSide.secondPoint - t.MaxSide.firstPoint) * 0.5f + 0.5f * Vector3.up * _carSpawnPlacePrefab.transform.lossyScale.y, Quaternion.identity);
                     spawnedCarSpawnPlace.transform.SetParent(_carPlacesContainer.transform);
 
                     spawnedCarSpawnPlace.name = string.Format("carSpawnPoint{0}", spawnedCarSpawnPlace.transform.localPosition);

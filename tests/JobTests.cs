@@ -78,6 +78,19 @@ public class JobTests : SceneTest
         Assert.Equal(new[] { "Quest passed" }, Log);
     }
 
+    // The listener beside the quest outlives it: one change completes the quest once.
+    [Fact]
+    public void AListenerBesideTheQuestCompletesItOnce()
+    {
+        new GameObject("job", typeof(ListnerInventar));
+        BaseQuest quest = Object.Instantiate(Town.Quest("pistol", 0));
+        Engine.Step(Frame);
+        CharParameters.inst.InventarDEgal = 2;
+        Run(2);
+        Assert.False(quest);
+        Assert.Equal(new[] { "Quest passed" }, Log);
+    }
+
     // A car under a parent, its sphere at nextPoint, as the scene holds it: nextPoint is set before
     // Awake.
     static SitInCar Car(Vector3 nextPoint)

@@ -46,4 +46,20 @@ public class WaypointPlacerTests : SceneTest
         Transform car = Object.FindObjectsOfType<Transform>().Single(t => t.gameObject.name.StartsWith("carSpawnPoint"));
         Assert.False(car.GetComponent<CarSpawnPlace>());
     }
+
+    // A side street ending short of a street along x links into the middle of its lower lane, a
+    // point that the reduction removes.
+    [Fact]
+    public void ReductionLeavesNoLinkToARemovedWaypoint()
+    {
+        List<Vector3> road = new List<Vector3>(), sidewalk = new List<Vector3>();
+        List<int> roadTriangles = new List<int>(), sidewalkTriangles = new List<int>();
+        Town.Street(road, roadTriangles, true, 0, 0, 60);
+        Town.Street(road, roadTriangles, false, 20, -40, -20);
+        Town.RunContextMenu(Town.Placer(Town.MeshObject("Roads", road, roadTriangles), Town.MeshObject("SideWalks", sidewalk, sidewalkTriangles)), "PlaceSpawnPoints");
+
+        CarWayPoint[] points = Object.FindObjectsOfType<CarWayPoint>();
+        Assert.Contains(points, w => w.list_otm.Any(l => w.transform.position.z < -7.3f && l.transform.position.z > -7.3f));
+        Assert.All(points, w => Assert.All(w.list_otm, l => Assert.True(l)));
+    }
 }
