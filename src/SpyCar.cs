@@ -38,7 +38,7 @@ public class SpyCar : MonoBehaviour
         CarWayPoint[] cw = FindObjectsOfType<CarWayPoint>();
         // находим случайный индекс элемента и создаем объект по координатам точки
         CarWayPoint wp = cw[Random.Range(0, cw.Length)];
-        curJob = Instantiate(car, wp.transform.position, new Quaternion()) as Transform;
+        curJob = Instantiate(car, wp.transform.position, new Quaternion());
         // поворачиваем машину в сторону на первый вей поинт
         curJob.LookAt(wp.list_otm[0].transform.position);
         // добавляем на объект контроллер для автомобиля

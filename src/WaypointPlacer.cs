@@ -60,18 +60,18 @@ public class WaypointPlacer : MonoBehaviour {
 
         // The car count above is logged before this strips CarSpawnPlace. The GameObjects stay;
         // entries destroyed during thinning read as null and are skipped.
-        foreach (Object o in _carSpawnPlacesList)
+        foreach (GameObject o in _carSpawnPlacesList)
         {
             if (o != null)
             {
-                DestroyImmediate(((GameObject)o).GetComponent<CarSpawnPlace>());
+                DestroyImmediate(o.GetComponent<CarSpawnPlace>());
             }
         }
     }
 
     private void PlaceWaypoints()
     {
-        _roadsMesh = ((GameObject)_roads).GetComponent<MeshFilter>().sharedMesh;
+        _roadsMesh = _roads.GetComponent<MeshFilter>().sharedMesh;
         _meshTriangles = new Triangle[_roadsMesh.triangles.Length / 3];
 
         for(int i=0;i<_roadsMesh.triangles.Length / 3;i++)
@@ -100,7 +100,7 @@ public class WaypointPlacer : MonoBehaviour {
                 {
                     // Points at 0.8/3 and 2.2/3 along the short edge are the two lanes. With a
                     // width of 14.6 they sit 3.893 and 10.707 from firstPoint, so 6.813 apart.
-                    GameObject spawnedWaypoint = (GameObject)Instantiate(_trafficWayPointPrefab, 
+                    GameObject spawnedWaypoint = Instantiate(_trafficWayPointPrefab, 
                         t.MinSide.firstPoint + (t.MinSide.secondPoint - t.MinSide.firstPoint) * 0.8f / 3 + 0.5f * Vector3.up * _trafficWayPointPrefab.transform.lossyScale.x,
                         Quaternion.identity);
                     spawnedWaypoint.transform.SetParent(_waypointsContainer.transform);
@@ -111,7 +111,7 @@ public class WaypointPlacer : MonoBehaviour {
 
                 if (!Physics.Raycast(t.MinSide.firstPoint + (t.MinSide.secondPoint - t.MinSide.firstPoint) * 2.2f / 3 + Vector3.up * 50f, Vector3.down, 100, 16))
                 {
-                    GameObject spawnedWaypoint = (GameObject)Instantiate(_trafficWayPointPrefab,
+                    GameObject spawnedWaypoint = Instantiate(_trafficWayPointPrefab,
                         t.MinSide.firstPoint + (t.MinSide.secondPoint - t.MinSide.firstPoint) * 2.2f / 3 + 0.5f * Vector3.up * _trafficWayPointPrefab.transform.lossyScale.x,
                         Quaternion.identity);
                     spawnedWaypoint.transform.SetParent(_waypointsContainer.transform);
@@ -142,13 +142,13 @@ public class WaypointPlacer : MonoBehaviour {
             // A lane partner sits exactly _roadWidth * 1.4 / 3 away (6.813 by default). The radius
             // is shortened by half the prefab scale so the sphere just reaches the partner's
             // collider.
-            Collider[] nearestColliders = Physics.OverlapSphere(o.transform.position, _roadWidth * 1.4f / 3 - 0.5f * _trafficWayPointPrefab.transform.transform.lossyScale.x, 16);
+            Collider[] nearestColliders = Physics.OverlapSphere(o.transform.position, _roadWidth * 1.4f / 3 - 0.5f * _trafficWayPointPrefab.transform.lossyScale.x, 16);
 
             // Exactly two hits means the point itself plus one partner. Any other count leaves
             // both unmarked and is only logged.
             if (nearestColliders.Length == 2)
             {
-                GameObject neighborWayPoint = ((GameObject)(nearestColliders[0].gameObject)).Equals(o) ? nearestColliders[1].gameObject : nearestColliders[0].gameObject;
+                GameObject neighborWayPoint = nearestColliders[0].gameObject.Equals(o) ? nearestColliders[1].gameObject : nearestColliders[0].gameObject;
                 // Both tests can pass on a diagonal edge. MarkWaypoint keeps the first mark, so
                 // upper/down wins over right/left. A point already marked as someone's neighbour
                 // keeps that mark.
@@ -448,7 +448,7 @@ public class WaypointPlacer : MonoBehaviour {
 
     private void PlaceFootPassangerAndCarSpawnPoints()
     {
-        _sidewalksMesh = ((GameObject)_sideWalks).GetComponent<MeshFilter>().sharedMesh;
+        _sidewalksMesh = _sideWalks.GetComponent<MeshFilter>().sharedMesh;
         _sidewalksMeshTriangles = new Triangle[_sidewalksMesh.triangles.Length / 3];
 
         for (int i = 0; i < _sidewalksMesh.triangles.Length / 3; i++)
@@ -474,7 +474,7 @@ public class WaypointPlacer : MonoBehaviour {
                 // spot blocks placement, including a point from a shared edge.
                 if (!Physics.Raycast(t.MaxSide.firstPoint + (t.MaxSide.secondPoint - t.MaxSide.firstPoint) * 0.5f + Vector3.up * 1000f, Vector3.down, 999.99f))
                 {
-                    GameObject spawnedPeshehodPlace = (GameObject)Instantiate(_footpassangerSpawnPlacePrefab, t.MaxSide.firstPoint + (t.MaxSide.secondPoint - t.MaxSide.firstPoint) * 0.5f + 0.5f * Vector3.up * _footpassangerSpawnPlacePrefab.transform.lossyScale.x, Quaternion.identity);
+                    GameObject spawnedPeshehodPlace = Instantiate(_footpassangerSpawnPlacePrefab, t.MaxSide.firstPoint + (t.MaxSide.secondPoint - t.MaxSide.firstPoint) * 0.5f + 0.5f * Vector3.up * _footpassangerSpawnPlacePrefab.transform.lossyScale.x, Quaternion.identity);
                     spawnedPeshehodPlace.transform.SetParent(_footpassangerSpawnPointsContainer.transform);
 
                     spawnedPeshehodPlace.name = string.Format("footpassangerSpawnPoint{0}", spawnedPeshehodPlace.transform.localPosition);
@@ -486,7 +486,7 @@ public class WaypointPlacer : MonoBehaviour {
             {
                 if (!Physics.Raycast(t.MaxSide.firstPoint + (t.MaxSide.secondPoint - t.MaxSide.firstPoint) * 0.5f + Vector3.up * 1000f, Vector3.down, 999.99f))
                 {
-                    GameObject spawnedCarSpawnPlace = (GameObject)Instantiate(_carSpawnPlacePrefab, t.MaxSide.firstPoint + (t.MaxSide.secondPoint - t.MaxSide.firstPoint) * 0.5f + 0.5f * Vector3.up * _carSpawnPlacePrefab.transform.lossyScale.y, Quaternion.identity);
+                    GameObject spawnedCarSpawnPlace = Instantiate(_carSpawnPlacePrefab, t.MaxSide.firstPoint + (t.MaxSide.secondPoint - t.MaxSide.firstPoint) * 0.5f + 0.5f * Vector3.up * _carSpawnPlacePrefab.transform.lossyScale.y, Quaternion.identity);
                     spawnedCarSpawnPlace.transform.SetParent(_carPlacesContainer.transform);
 
                     spawnedCarSpawnPlace.name = string.Format("carSpawnPoint{0}", spawnedCarSpawnPlace.transform.localPosition);
