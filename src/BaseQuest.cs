@@ -109,22 +109,22 @@ public class BaseQuest : MonoBehaviour {
     /// Success or failure goes to the parent list when one is set, and otherwise to the global
     /// quest system.
     /// </summary>
-    public void Completed(bool vol)
+    public void Completed(bool result)
     {
         if (_parentQuestList != null)
         {
-            _parentQuestList.QuestCompleted(vol);
+            _parentQuestList.QuestCompleted(result);
         }
         else
         {
-            GTAQuestSystem.inst.QuestCompletedInter(vol, true);
+            GTAQuestSystem.inst.QuestCompletedInter(result, true);
         }
         // Destroy takes effect at the end of the frame, so the reward code below still runs.
         Destroy(gameObject);
 
         // Rewards and the comic are given only on success. Gold is always added, but XP only when
         // it is positive.
-        if (vol)
+        if (result)
         {
             AchievementsManager.AddGold(gold);//Добавляем бабло
             if (xp > 0)
